@@ -1,0 +1,38 @@
+using UnityEngine;
+
+public class BikeSelectController : ItemSelectController
+{
+	
+	public static int SELECTED_VEHICLE_INDEX=0;
+	
+	/// <summary>
+	/// The choice is saved immediately, even for a bike that is still locked.
+	/// </summary>
+	public override void OnItemSelected(int itemIndex)
+	{
+		SELECTED_VEHICLE_INDEX = itemIndex;
+		
+		
+		PrefsHelper.SetCurrentBike(SELECTED_VEHICLE_INDEX);
+	}
+	
+	public override string PurchaseSuccessMessage ()
+	{
+		return "Bike purchased!";
+	}
+
+	public override string PurchaseFailedMessage ()
+	{
+		return "No money for this bike!";
+	}
+	
+	/// <summary>
+	/// Next returns to the previous scene instead of loading the following one.
+	/// </summary>
+	public override void OnNextClicked(){
+		OnBackClicked();
+	}
+	
+	
+	
+}
