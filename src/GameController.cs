@@ -365,7 +365,6 @@ public class GameController : MonoBehaviour {
 	
 		PrefsHelper.DeductMoney (continueCost);
 
-		lblLivesCount.text = "0";
 		//increase for continue next time
 		continueCost += 100;
 
@@ -374,7 +373,8 @@ public class GameController : MonoBehaviour {
 		Time.timeScale = 1;
 		dialogLevelFailed.SetActive (false);
 		ResetFromLastCheckpoint (true);
-
+		// The paid life shows 0, though livesCount stays below zero.
+		lblLivesCount.text = "0";
 	}
 
 	//UI - callback
