@@ -119,12 +119,13 @@ public class HouseBannerAdLoader : MonoBehaviour
     public void PrepareAndLoad()
     {
         bannerPlaceholder.gameObject.SetActive(false);
-        LoadImage();
         bannerPlaceholder.gameObject.SetActive(true);
+        LoadImage();
 
         bannerPlaceholder.GetComponent<Button>().onClick.AddListener(() => { OnBannerClicked(); });
 
-        IsFadingIn = true;
+        // LoadImage hides the banner when the picture is missing or too small; it then stays hidden.
+        IsFadingIn = bannerPlaceholder.gameObject.activeSelf;
     }
     public void LoadImage()
     {
