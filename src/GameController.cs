@@ -310,7 +310,7 @@ public class GameController : MonoBehaviour {
 		lblLevelFinishedScore.text = "level completed: $" + levelCompletedBonus;
 
 		// Example with the defaults: 2 stars, 1 front flip and 3 back flips give 500 + 300 + 600 +
-		// 200 = $1200.
+		// 200 = $1600.
 		totalScore = score.collectedStarsCount * starCollectBonus + score.frontFlipsCount * frontFlipBonus + score.backFlipsCount * backFlipBonus + levelCompletedBonus; 
 
 		PrefsHelper.AddMoney (totalScore);
