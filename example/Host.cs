@@ -29,15 +29,16 @@ public static class Host
 	}
 
 	/// <summary>
-	/// Runs one command; an event is followed by one frame. A wrong command or path prints an error.
+	/// Runs one command; an event is followed by one frame. A wrong command or path prints an error
+	/// and gives false.
 	/// </summary>
-	public static void Execute (string line)
+	public static bool Execute (string line)
 	{
 		List<string> words = Split (line);
-		if (words.Count == 0)
-			return;
 		try {
-			switch (words [0]) {
+			switch (words.Count == 0 ? "" : words [0]) {
+			case "":
+				return true;
 			case "click":
 				GameObject button = Find (words [1]);
 				if (!button.activeInHierarchy)
@@ -55,13 +56,13 @@ public static class Host
 				break;
 			case "hold":
 				Engine.held.Add (Enum.Parse<KeyCode> (words [1]));
-				return;
+				return true;
 			case "release":
 				Engine.held.Remove (Enum.Parse<KeyCode> (words [1]));
-				return;
+				return true;
 			case "wait":
 				Engine.Run (float.Parse (words [1], CultureInfo.InvariantCulture));
-				return;
+				return true;
 			case "trigger":
 				Meet (words [1], words [2], "OnTriggerEnter", g => ColliderOf (g));
 				break;
@@ -73,10 +74,10 @@ public static class Host
 				break;
 			case "show":
 				Show ();
-				return;
+				return true;
 			case "inspect":
 				Inspect (Find (words [1]));
-				return;
+				return true;
 			default:
 				throw new Exception ("unknown command " + words [0]);
 			}
@@ -85,8 +86,10 @@ public static class Host
 			Engine.Frame ();
 			if (Engine.loadCount != loads)
 				Engine.Frame ();
+			return true;
 		} catch (Exception e) {
 			Console.WriteLine ("error: " + (e is ArgumentOutOfRangeException ? "missing argument" : e.Message));
+			return false;
 		}
 	}
 

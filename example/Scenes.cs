@@ -78,6 +78,7 @@ public static class Scenes
 	static void MainMenu ()
 	{
 		Transform canvas = Ui ("Canvas", null, typeof(UIAdapter)).transform;
+		canvas.GetComponent<UIAdapter> ().lowResFactor = 1.5f;
 		GameObject menu = New ("menu", null, typeof(MainMenuController), typeof(LevelSelector));
 		MainMenuController controller = menu.GetComponent<MainMenuController> ();
 		LevelSelector selector = menu.GetComponent<LevelSelector> ();

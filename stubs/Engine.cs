@@ -130,10 +130,13 @@ namespace UnityEngine
 		{
 			frameCount++;
 			Time.time += Time.deltaTime;
-			foreach (Component c in Live ().Where (c => !c.started).ToArray ()) {
-				c.started = true;
-				Call (c, "Start", null);
-			}
+			// What a Start makes or enables starts in the same frame, before any Update.
+			Component[] starting;
+			while ((starting = Live ().Where (c => !c.started).ToArray ()).Length > 0)
+				foreach (Component c in starting) {
+					c.started = true;
+					Call (c, "Start", null);
+				}
 			foreach (Component c in Live ().Where (c => c.started).ToArray ())
 				Call (c, "Update", null);
 			foreach (Routine r in routines.ToArray ())
