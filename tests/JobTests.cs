@@ -330,6 +330,10 @@ public class JobTests : IDisposable
 		Do ("trigger " + Bike + " " + Level + "/coins/coin2");
 		Crash ();
 		Assert.Equal (1, GameController.score.collectedStarsCount);
+		// A restarted level has no checkpoint reached.
+		Do ("click Pause", "click dialogPaused/Restart");
+		Crash ();
+		Assert.Equal (2, BikeAt ().x);
 	}
 
 	[Fact]
