@@ -91,7 +91,8 @@ namespace UnityEngine
 			} finally {
 				building = false;
 			}
-			foreach (GameObject go in Objects)
+			// Wake walks down from each root.
+			foreach (GameObject go in Objects.Where (g => g.transform.parent == null))
 				Wake (go);
 		}
 
