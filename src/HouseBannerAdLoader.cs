@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
+using System.Collections;
 using System.IO;
 
 /// <summary>
@@ -120,18 +121,17 @@ public class HouseBannerAdLoader : MonoBehaviour
     {
         bannerPlaceholder.gameObject.SetActive(false);
         bannerPlaceholder.gameObject.SetActive(true);
-        LoadImage();
+        StartCoroutine(LoadImage());
 
         bannerPlaceholder.GetComponent<Button>().onClick.AddListener(() => { OnBannerClicked(); });
-
-        // LoadImage hides the banner when the picture is missing or too small; it then stays hidden.
-        IsFadingIn = bannerPlaceholder.gameObject.activeSelf;
     }
-    public void LoadImage()
+    public IEnumerator LoadImage()
     {
+        WWW www = new WWW("file://" + BANNER_AD_IMAGE_PATH);
+        // Until the request is done, www.texture is only a dummy image.
+        yield return www;
         try
         {
-            WWW www = new WWW("file://" + BANNER_AD_IMAGE_PATH);
             if (www.texture != null)
             {
                 Sprite imageSprite = new Sprite();
@@ -151,6 +151,10 @@ public class HouseBannerAdLoader : MonoBehaviour
             Debug.LogError(e);
             bannerPlaceholder.gameObject.SetActive(false);
         }
+        www.Dispose();
+
+        // The banner was hidden above when the picture is missing or too small; it then stays hidden.
+        IsFadingIn = bannerPlaceholder.gameObject.activeSelf;
     }
 
     public static void RequestBannerAd()

@@ -296,11 +296,13 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Reads a "file://" URL; texture decodes it, null where the file is missing or isn't an image.
+	/// Reads a "file://" URL, done a frame after it is made: texture decodes it, null where the file
+	/// is missing or isn't an image; before that, an 8x8 dummy image as in Unity.
 	/// </summary>
-	public class WWW
+	public class WWW : IDisposable
 	{
 		readonly string url;
+		readonly int frame = Engine.frameCount;
 
 		public WWW (string url)
 		{
@@ -309,6 +311,8 @@ namespace UnityEngine
 
 		public Texture2D texture {
 			get {
+				if (Engine.frameCount <= frame)
+					return new Texture2D (8, 8);
 				try {
 					ImageResult image = ImageResult.FromMemory (File.ReadAllBytes (url.Substring ("file://".Length)));
 					return new Texture2D (image.Width, image.Height);
@@ -316,6 +320,11 @@ namespace UnityEngine
 					return null;
 				}
 			}
+		}
+
+		// The file is read whole on each use, so there is nothing to release.
+		public void Dispose ()
+		{
 		}
 	}
 
