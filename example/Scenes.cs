@@ -82,6 +82,7 @@ public static class Scenes
 		GameObject menu = New ("menu", null, typeof(MainMenuController), typeof(LevelSelector));
 		MainMenuController controller = menu.GetComponent<MainMenuController> ();
 		LevelSelector selector = menu.GetComponent<LevelSelector> ();
+		selector.totalLevelsCount = LevelCount;
 
 		controller.menuStart = Ui ("menuStart", canvas).transform;
 		Btn ("Play", controller.menuStart, controller.OnPlayClicked);

@@ -32,9 +32,8 @@ public class LevelSelector : MonoBehaviour {
 		//pump up the target array
 		levelPlates = new LevelPlate[levelPlatesHolder.childCount];
 
-		// Integer division; e.g. 30 levels over 12 plates gives 2 sets, with the remainder left
-		// out of the count.
-		totalSetsCount = totalLevelsCount / levelPlates.Length;
+		// Rounded up; e.g. 30 levels over 12 plates gives 3 sets, the last one partial.
+		totalSetsCount = (totalLevelsCount + levelPlates.Length - 1) / levelPlates.Length;
 
 		for (int i = 0; i < levelPlatesHolder.childCount; i++) {
 
@@ -108,7 +107,7 @@ public class LevelSelector : MonoBehaviour {
 	public void OnNextSetClicked(){
 		
 		//if its last index, forget about it
-		if ((lastLevelIndex + levelPlates.Length) / levelPlates.Length > totalSetsCount) {
+		if ((lastLevelIndex + levelPlates.Length) / levelPlates.Length >= totalSetsCount) {
 			return;
 		}
 

@@ -154,7 +154,7 @@ public class JobTests : IDisposable
 		Host.Start ("bikes", false);
 		Do ("click Play", "click Previous");
 		Assert.Equal ("1", Text ("plate0/lbl_level"));
-		// 30 levels over 12 plates make 2 full sets past the first page.
+		// 36 levels over 12 plates make 3 pages.
 		Do ("click Next", "click Next", "click Next");
 		Assert.Equal ("25", Text ("plate0/lbl_level"));
 	}
