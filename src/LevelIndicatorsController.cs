@@ -119,16 +119,13 @@ public class LevelIndicatorsController : MonoBehaviour {
 
 	public void ResetToLastCheckpoint(Score checkpointScore){
 
-		//reactivate all
+		//reactivate those past the last checkpoint, or all when none was reached;
+		//the ones before it stay as they were
 		for (int i = 0; i < coins.Length; i++) {
-			coins[i].gameObject.SetActive (true);
-			coinIndicators [i].gameObject.SetActive (true);
-		}
-
-		//deactivate activated
-		for (int i = 0; i < checkpointScore.collectedStarsCount; i++) {
-			coins[i].gameObject.SetActive (false);
-			coinIndicators [i].gameObject.SetActive (false);
+			if (Checkpoint.GetLastPosition () == Vector3.zero || coins[i].position.x > Checkpoint.GetLastPosition ().x) {
+				coins[i].gameObject.SetActive (true);
+				coinIndicators [i].gameObject.SetActive (true);
+			}
 		}
 	}
 

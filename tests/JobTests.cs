@@ -318,13 +318,15 @@ public class JobTests : IDisposable
 	public void CrashRespawnsAtTheCheckpointWithACopyOfItsScore ()
 	{
 		Ride (0, true);
-		Do ("trigger " + Bike + " " + Level + "/coins/coin0", "trigger " + Bike + "/body/body_trigger " + Level + "/checkpoints/Checkpoint",
+		Do ("trigger " + Bike + " " + Level + "/coins/coin1", "trigger " + Bike + "/body/body_trigger " + Level + "/checkpoints/Checkpoint",
 			"trigger " + Bike + " " + Level + "/coins/coin2");
 		Crash ();
 		Assert.Equal ("2", Text ("lives"));
 		Assert.Equal (new Vector3 (50, 1, 0), BikeAt ());
 		Assert.Equal (1, GameController.score.collectedStarsCount);
-		Assert.False (Shown ("coins/coin0"));
+		// The coin skipped before the checkpoint stays, the one taken stays hidden.
+		Assert.True (Shown ("coins/coin0"));
+		Assert.False (Shown ("coins/coin1"));
 		Assert.True (Shown ("coins/coin2"));
 		// Stars gained after the respawn don't reach the checkpoint's score.
 		Do ("trigger " + Bike + " " + Level + "/coins/coin2");
