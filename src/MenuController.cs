@@ -56,6 +56,10 @@ public class MenuController : MonoBehaviour {
 	}
 
 	public void OnPreviusSetClicked(){
+		//if its first set, forget about it
+		if (lastLevelIndex - levelPlates.Length < 1) {
+			return;
+		}
 		//stars count is still set
 		lastLevelIndex -= levelPlates.Length;
 	
