@@ -22,8 +22,7 @@ public abstract class ItemInfo  : MonoBehaviour
 			return;
 		}
 		
-		int unlocked = PlayerPrefs.GetInt(ItemPrefsSuffix() + id, 0);
-		isUnlocked = unlocked == 1 ? true : false;
+		isUnlocked = PlayerPrefs.GetInt(ItemPrefsSuffix() + id, 0) == 1;
 		
 	}
 	

@@ -66,9 +66,7 @@ public class PrefsHelper
 	public static bool IsSoundOn()
 	{
 		// Defaults to on. Any stored value other than 1 reads as off.
-		int value = PlayerPrefs.GetInt("is_sound_on", 1);
-		bool status = value == 1 ? true : false;
-		return status;
+		return PlayerPrefs.GetInt("is_sound_on", 1) == 1;
 	}
 	
 	public static void SetSoundOn(bool status)
@@ -80,9 +78,7 @@ public class PrefsHelper
 
 	public static bool IsMusicOn()
 	{
-		int value = PlayerPrefs.GetInt("is_music_on", 1);
-		bool status = value == 1 ? true : false;
-		return status;
+		return PlayerPrefs.GetInt("is_music_on", 1) == 1;
 	}
 	
 	public static void SetMusicOn(bool status)

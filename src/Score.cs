@@ -26,13 +26,12 @@ public class Score
 	/// </summary>
 	public Score GetACopy()
 	{
-		Score score = new Score
+		return new Score
 		{
 			frontFlipsCount = frontFlipsCount,
 			backFlipsCount = backFlipsCount,
 			collectedStarsCount = collectedStarsCount
 		};
-		return score;
 	}
 
 	/// <summary>

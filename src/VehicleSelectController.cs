@@ -89,6 +89,6 @@ public class VehicleSelectController : ItemSelectController
 		sliderWeaponLevel.value = item.GetWeaponLevel ();
 
 		// A cost of -1 means no further upgrade and is shown as MAX.
-		lblUpgradeCost.text = item.GetWeaponUpgradeCost () != -1 ? (string.Empty+item.GetWeaponUpgradeCost ()) : "MAX";
+		lblUpgradeCost.text = item.GetWeaponUpgradeCost () != -1 ? "" + item.GetWeaponUpgradeCost () : "MAX";
 	}
 }
