@@ -47,8 +47,7 @@ public class HouseBannerAdLoader : MonoBehaviour
 		exitBgPanel.gameObject.SetActive(false);
 		exitButton.gameObject.SetActive(false);
 		
-		// exitButton is already a Button, so GetComponent returns that same component.
-		exitButton.GetComponent<Button>().onClick.AddListener(() => { OnExitClicked(); });
+		exitButton.onClick.AddListener(() => { OnExitClicked(); });
 		
 		bannerClicked = false;
 	}
@@ -134,10 +133,9 @@ public class HouseBannerAdLoader : MonoBehaviour
         {
             if (www.texture != null)
             {
-                Sprite imageSprite = new Sprite();
                 // The sprite rect is a fixed 480 by 320 from the bottom-left corner, so the
                 // texture has to be at least that large.
-                imageSprite = Sprite.Create(www.texture, new Rect(0, 0, 480, 320), Vector2.zero);
+                Sprite imageSprite = Sprite.Create(www.texture, new Rect(0, 0, 480, 320), Vector2.zero);
                 bannerPlaceholder.GetComponent<Image>().sprite = imageSprite;
             }
             else

@@ -217,7 +217,7 @@ public abstract class ItemSelectController : MonoBehaviour
 	{
 		//show loading
 
-		dialogLoading.gameObject.SetActive(true);
+		dialogLoading.SetActive(true);
 		StartCoroutine (LoadLevelDelayed ());
 	}
 

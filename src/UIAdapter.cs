@@ -6,7 +6,7 @@ public class UIAdapter : MonoBehaviour {
 
 	void Start () {
 
-		RectTransform gameobject = (RectTransform)base.gameObject.GetComponent<RectTransform>() ;
+		RectTransform rectTransform = gameObject.GetComponent<RectTransform>();
 		// Scales by screen width relative to the design width; e.g. a 640-pixel-wide screen with
 		// 1280 gives 0.5. The result multiplies the existing scale of direct children only.
 		float scale = Screen.width/uiDesignWidth;
@@ -16,7 +16,7 @@ public class UIAdapter : MonoBehaviour {
 			scale*=lowResFactor;
 		}
 		
-		foreach (RectTransform child in gameobject)
+		foreach (RectTransform child in rectTransform)
 		{
 			Vector3 scaleFactor = child.localScale;
 				
