@@ -15,7 +15,7 @@ public class BakeTexturesAtRuntime : MonoBehaviour
 		GUILayout.Label( "Time to bake textures: " + elapsedTime );
 		if (GUILayout.Button("Combine textures & build combined mesh"))
 		{
-			MB3_MeshBaker mom = target.GetComponentInChildren<MB3_MeshBaker>();
+			MB3_MeshBaker meshBaker = target.GetComponentInChildren<MB3_MeshBaker>();
 			MB3_TextureBaker tb = target.GetComponent<MB3_TextureBaker>();
 			// A fresh results asset on every click, so no earlier bake is reused.
 			tb.textureBakeResults = ScriptableObject.CreateInstance<MB2_TextureBakeResults>();	//we are creating it we need to add a resultMaterial
@@ -26,10 +26,10 @@ public class BakeTexturesAtRuntime : MonoBehaviour
 			elapsedTime = Time.realtimeSinceStartup - startTime;
 			// The mesh is cleared first so old content is dropped. The new results are assigned
 			// before adding, so the mesh uses the new atlas.
-			mom.ClearMesh();
-			mom.textureBakeResults = tb.textureBakeResults;
-			mom.AddDeleteGameObjects( tb.GetObjectsToCombine().ToArray(), null, true );			
-			mom.Apply();
+			meshBaker.ClearMesh();
+			meshBaker.textureBakeResults = tb.textureBakeResults;
+			meshBaker.AddDeleteGameObjects( tb.GetObjectsToCombine().ToArray(), null, true );			
+			meshBaker.Apply();
 		}		
 	}
 }

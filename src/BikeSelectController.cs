@@ -3,17 +3,17 @@ using UnityEngine;
 public class BikeSelectController : ItemSelectController
 {
 	
-	public static int SELECTED_VEHICLE_INDEX=0;
+	public static int SELECTED_BIKE_INDEX=0;
 	
 	/// <summary>
 	/// The choice is saved immediately, even for a bike that is still locked.
 	/// </summary>
 	public override void OnItemSelected(int itemIndex)
 	{
-		SELECTED_VEHICLE_INDEX = itemIndex;
+		SELECTED_BIKE_INDEX = itemIndex;
 		
 		
-		PrefsHelper.SetCurrentBike(SELECTED_VEHICLE_INDEX);
+		PrefsHelper.SetCurrentBike(SELECTED_BIKE_INDEX);
 	}
 	
 	public override string PurchaseSuccessMessage ()

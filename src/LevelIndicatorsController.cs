@@ -107,11 +107,11 @@ public class LevelIndicatorsController : MonoBehaviour {
 		playerProgress.value = transformScreenLerpPos;
 	}
 
-	Transform[] GetChildren(Transform transform){
+	Transform[] GetChildren(Transform parent){
 
-		Transform[] children = new Transform[transform.childCount];
+		Transform[] children = new Transform[parent.childCount];
 		for (int i = 0; i < children.Length; i++) {
-			children[i] = transform.GetChild(i);
+			children[i] = parent.GetChild(i);
 		}
 
 		return children;

@@ -43,14 +43,14 @@ public class PrefsHelper
 	{
 		// Read, add, write back, with no range check. A deduction larger than the balance stores a
 		// negative amount.
-		int newMoney = PlayerPrefs.GetInt("player_money", 0);
-		PlayerPrefs.SetInt("player_money", newMoney + money);
+		int currentMoney = PlayerPrefs.GetInt("player_money", 0);
+		PlayerPrefs.SetInt("player_money", currentMoney + money);
 	}
 	
 	public static void DeductMoney(int money)
 	{	
-		int newMoney = PlayerPrefs.GetInt("player_money", 0);
-		PlayerPrefs.SetInt("player_money", newMoney - money);
+		int currentMoney = PlayerPrefs.GetInt("player_money", 0);
+		PlayerPrefs.SetInt("player_money", currentMoney - money);
 	}
 	
 	public static void SetLevelStars(int levelIndex, int starsCount)

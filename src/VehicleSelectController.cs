@@ -11,9 +11,6 @@ public class VehicleSelectController : ItemSelectController
 	public Slider sliderWeaponLevel;
 	public Text lblUpgradeCost;
 	
-	/// <summary>
-	/// A separate static from BikeSelectController's field of the same name.
-	/// </summary>
 	public static int SELECTED_VEHICLE_INDEX=0;
 	
 	public GameObject dialogNightDay;
