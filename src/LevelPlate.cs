@@ -9,11 +9,6 @@ public class LevelPlate : MonoBehaviour {
 
 	public int levelIndex;
 
-	/// <summary>
-	/// MonoBehaviours are made by Unity and not through this constructor.
-	/// </summary>
-	public LevelPlate(){}
-
 	void Start(){
 		
 	}

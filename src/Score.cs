@@ -11,12 +11,7 @@ public class Score
 	public int backFlipsCount;
 	public int collectedStarsCount;
 
-	public Score ()
-	{
-
-	}
-
-	public string ToString()
+	public override string ToString()
 	{
 		return "front flips: " + frontFlipsCount + ", back flips: " + backFlipsCount + ", collected stars: " + collectedStarsCount;
 	}
