@@ -121,8 +121,9 @@ public class LevelIndicatorsController : MonoBehaviour {
 
 		//reactivate those past the last checkpoint, or all when none was reached;
 		//the ones before it stay as they were
+		Vector3 lastPosition = Checkpoint.GetLastPosition ();
 		for (int i = 0; i < coins.Length; i++) {
-			if (Checkpoint.GetLastPosition () == Vector3.zero || coins[i].position.x > Checkpoint.GetLastPosition ().x) {
+			if (lastPosition == Vector3.zero || coins[i].position.x > lastPosition.x) {
 				coins[i].gameObject.SetActive (true);
 				coinIndicators [i].gameObject.SetActive (true);
 			}
